@@ -1,0 +1,8 @@
+using System;
+
+Host host = new Host();
+for (string line; (line = Console.ReadLine()) != null;)
+{
+    host.Run(line);
+    host.Print();
+}
