@@ -173,8 +173,10 @@ namespace UnityEngine
     // The host's part: one call runs a frame, another empties the scene and the services.
     public static class Engine
     {
-        public const float frame_time = 0.02f;
+        const float frame_time = 0.02f;
 
+        // during runs where the physics' messages and the buttons' handlers come: after FixedUpdate,
+        // before Update.
         public static void Frame(Action during = null)
         {
             Live<ParticleSystem>().ForEach(p => p.age += frame_time);
