@@ -224,10 +224,11 @@ public class Host
     // The swipe area's pointer-down and pointer-up call MouseSwipe in the frames of the press.
     void Mouse(bool down, float x, float y)
     {
+        SwipeDetector detector = Get<SwipeDetector>(swipe);
         Input.mouse_down = down;
         Input.mouse_up = !down;
         Input.mousePosition = new Vector3(x, y);
-        Engine.Frame(Get<SwipeDetector>(swipe).MouseSwipe);
+        Engine.Frame(detector.MouseSwipe);
     }
 
     public void Print()
