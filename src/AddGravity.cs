@@ -42,7 +42,7 @@ public class AddGravity : MonoBehaviour
                 {
                     // Damping applies only below 350 degrees per second and within 33 degrees of
                     // upright, so a fast flip keeps its spin.
-                    if (body.angularVelocity < 350f && Vector3.Angle(- body.transform.up, Vector3.down) < 33f)
+                    if (Mathf.Abs(body.angularVelocity) < 350f && Vector3.Angle(- body.transform.up, Vector3.down) < 33f)
                     {
                         body.AddTorque(- (body.angularVelocity) * 0.1f);
                     }

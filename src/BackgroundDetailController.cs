@@ -52,6 +52,7 @@ public class BackgroundDetailController : MonoBehaviour {
             for (int i = 0; i < candles.Length; i++)
             {
                 candle_anis[i].SetTrigger("On");
+                flame_part[i].SetActive(true);
             }
         }
 

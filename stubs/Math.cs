@@ -85,6 +85,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public static float Abs(float f) => Math.Abs(f);
+
         public static float MoveTowardsAngle(float current, float target, float max_delta)
         {
             float delta = ((target - current) % 360 + 540) % 360 - 180;

@@ -133,6 +133,7 @@ public class GameTests
         Assert.True(host.effect.GetComponent<ParticleSystem>().isPlaying);
         Run("click candles");
         Assert.All(details.candles, c => Assert.Equal(new[] { "On" }, c.GetComponent<Animator>().triggers));
+        Assert.All(details.flame_part, f => Assert.True(f.activeSelf));
     }
 
     [Fact]
