@@ -135,8 +135,7 @@ public class SwipeDetector : MonoBehaviour
             if (t.phase == TouchPhase.Ended)
             {
                 _secondPressPos = new Vector2(t.position.x, t.position.y);
-                // Assigning to a Vector2 drops z.
-                _currentSwipe = new Vector3(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
+                _currentSwipe = new Vector2(_secondPressPos.x - _firstPressPos.x, _secondPressPos.y - _firstPressPos.y);
 
                 // Make sure it was a legit swipe, not a tap
                 if (_currentSwipe.magnitude < MinSwipeLength)
